@@ -34,27 +34,31 @@ namespace Snakeeee
             try
             {
                 // ReadKey blocks until a key is pressed. Any key other than these four numpad keys
-                // leaves the position unchanged.
+                // or their digit keys leaves the position unchanged.
                 switch(Console.ReadKey().Key)
                 {
+                    case ConsoleKey.D8:
                     case ConsoleKey.NumPad8:
                         posx--;
                         break;
 
+                    case ConsoleKey.D5:
                     case ConsoleKey.NumPad5:
                         posx++;
                         break;
                         
+                    case ConsoleKey.D6:
                     case ConsoleKey.NumPad6:
                         posy++;
                         break;
                         
+                    case ConsoleKey.D4:
                     case ConsoleKey.NumPad4:
                         posy--;
                         break;
                 }
                 
-                // Stepping past an edge throws here, so on that pass the marker is not written.
+                // Stepping past an edge throws here; the catch wraps the position and writes the marker.
                 createboard.board[posx, posy] = 1;
             }
             catch(IndexOutOfRangeException)
@@ -77,6 +81,7 @@ namespace Snakeeee
                  {
                      posx = posx + createboard.width;
                  }
+                 createboard.board[posx, posy] = 1;
             }
         }
     }
